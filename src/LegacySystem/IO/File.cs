@@ -1,0 +1,12 @@
+using System.IO;
+
+namespace LegacySystem.IO
+{
+	/// <summary>
+	/// Empty placeholder type; it has no members beyond a parameterless constructor.
+	/// </summary>
+	public class File{
+
+		public File(){}
+	}
+}

@@ -17,6 +17,7 @@ public class CountryChooser : MonoBehaviour {
 		// World units per screen pixel for an orthographic camera, e.g. size 5 at 1000px height
 		// gives 0.01.
 		koef3d = Camera.main.orthographicSize*2/Screen.height;
+		position = transform.position;
 	}
 	
 	void OnMouseDown()
@@ -35,7 +36,8 @@ public class CountryChooser : MonoBehaviour {
 			// Drag distance is measured in world units by scaling pixels with koef3d.
 			if(Vector3.Distance(start, Input.mousePosition) * koef3d > minDragDist)
 			{
-				
+				// A drag to the left brings the next country, to the right the one before.
+				curFixedPosition = Mathf.Clamp(curFixedPosition + (Input.mousePosition.x < start.x ? 1 : -1), 0, GetComponent<CountriesList>().list.Length - 1);
 			}
 			Snap();
 		}
@@ -50,5 +52,8 @@ public class CountryChooser : MonoBehaviour {
 	
 	void Snap()
 	{
+		// Moves the list so that the chosen button stands where the first one stood at rest.
+		CountryBtn[] list = GetComponent<CountriesList>().list;
+		iTween.MoveTo(gameObject, position - (list[curFixedPosition].transform.position - list[0].transform.position), 0.3f);
 	}
 }

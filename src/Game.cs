@@ -247,7 +247,7 @@ public class Game : MonoBehaviour {
 			{
 				print("goalKeeperIsJumped"+ (goalKeeper.transform.position.x - ball.transform.position.x));
 				goalKeeperIsJumped = true;
-				if(goalKeeper.transform.position.x - ball.transform.position.x < 0.5f)
+				if(goalKeeper.transform.position.x - ball.transform.position.x < -0.5f)
 				{
 					goalKeeper.JumpRight(ball.transform.position.x * (wind != 0 ? 1 : wind));
 				}

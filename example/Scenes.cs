@@ -40,6 +40,8 @@ public static class Scenes {
 		game.defenders = wall.transform;
 		game.goal = Picture("GoalMark", null, "goal mark").gameObject;
 		game.fail = Picture("MissMark", null, "miss mark").gameObject;
+		game.goal.SetActive(false);
+		game.fail.SetActive(false);
 		game.ballPrefab = Engine.Prefab(BallPrefab("Ball"));
 		GameObject fire = BallPrefab("Fire ball");
 		fire.tag = "Fire ball";
@@ -70,6 +72,8 @@ public static class Scenes {
 		GameCompleteScreen over = game.gameOverMenu = Picture("GameOverMenu", gui.transform, "game over menu").gameObject.AddComponent<GameCompleteScreen>();
 		over.scoreTF = Label("FinalScore", over.transform, 0, 1);
 		gui.gameOverMenu = over.gameObject;
+		gui.pauseMenu.SetActive(false);
+		gui.gameOverMenu.SetActive(false);
 		Top10 top = Picture("RateList", gui.transform, "rate list").gameObject.AddComponent<Top10>();
 		top.loading = Picture("Loading", top.transform, "loading").gameObject;
 		top.flagSprites = countries.Select(c => Art(c[0])).ToArray();

@@ -314,8 +314,6 @@ public class Game : MonoBehaviour {
 		goal.SetActive (true);
 		// kickCount is 0..2 here because Restart advances the level at 3.
 		goals[kickCount].color = Color.green;
-		score += (curLevel + 1) * scoreXFactor;
-		scoreText.SetText(score.ToString());
 		withoutMissing++;
 		if(withoutMissing > 2){
 			// Multiplier is streak minus one, e.g. the third straight goal gives x2, the fourth
@@ -327,6 +325,9 @@ public class Game : MonoBehaviour {
 		}else{
 			notifications.ShowGoal((curLevel+1) * scoreXFactor);
 		}
+		// Added after the streak updates the multiplier, so the points match the notification.
+		score += (curLevel + 1) * scoreXFactor;
+		scoreText.SetText(score.ToString());
 		scoreInLevel++;
 
 			

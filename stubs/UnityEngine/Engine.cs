@@ -30,7 +30,7 @@ namespace UnityEngine {
 			routines.Clear();
 			touching.Clear();
 			Time.fixedTime = Time.timeSinceLevelLoad = 0;
-			Time.timeScale = 1;
+			Time.timeScale = AudioListener.volume = 1;
 			Input.mouseButton = Input.wasHeld = false;
 			Application.levelToLoad = null;
 			PlayerPrefs.prefs = null;

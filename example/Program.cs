@@ -7,10 +7,10 @@ using UnityEngine;
 public static class Program {
 	public static void Main(string[] args) {
 		Load(args.Length > 0 ? args[0] : "MainMenu");
-		Console.Write(Engine.Render());
+		Console.Write("-- screen --\n" + Engine.Render());
 		for (string line; (line = Console.ReadLine()) != null; ) {
 			Run(line);
-			Console.Write(Engine.Render());
+			Console.Write("-- screen --\n" + Engine.Render());
 		}
 	}
 

@@ -183,9 +183,10 @@ namespace UnityEngine {
 		// A rigidbody moves by its velocity; one that enters a box collider has its z velocity
 		// turned back, damped, and both objects get OnCollisionEnter.
 		static void Physics() {
+			BoxCollider[] boxes = Alive<BoxCollider>();
 			foreach (Rigidbody rb in Alive<Rigidbody>()) {
 				rb.transform.position += rb.velocity * Frame;
-				foreach (BoxCollider box in Alive<BoxCollider>()) {
+				foreach (BoxCollider box in boxes) {
 					Vector3 d = rb.transform.position - box.transform.position - box.center;
 					bool inside = Math.Abs(d.x) * 2 <= box.size.x && Math.Abs(d.y) * 2 <= box.size.y && Math.Abs(d.z) * 2 <= box.size.z;
 					if (!inside)

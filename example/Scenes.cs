@@ -94,7 +94,7 @@ public static class Scenes {
 		notes.goals = Arts("goal", "great goal");
 		notes.hotGoals = Arts("hot goal");
 		notes.miss = Arts("miss", "so close");
-		notes.levels = Arts("level 2", "level 3");
+		notes.levels = Arts("level 1", "level 2", "level 3");
 		notes.gameover = Art("game over");
 		notes.pointsSprite = Art("points");
 		notes.pointSprite = Art("point");

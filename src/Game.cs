@@ -89,8 +89,8 @@ public class Game : MonoBehaviour {
 	{
 		guiMenusController.OnNextLevel();
 		nextLevelPopop = true;
-		// No null check here, unlike Start.
-		AdmobManager.instance.Show();
+		if(AdmobManager.instance)
+			AdmobManager.instance.Show();
 	}
 	
 	public void OnCloseNextLevelPopup()
@@ -100,8 +100,8 @@ public class Game : MonoBehaviour {
 		if(AdmobManager.instance)
 		{
 			AdmobManager.instance.Invoke("ShowRequetedInterstita", 1f);
+			AdmobManager.instance.Hide();
 		}
-		AdmobManager.instance.Hide();
 	}
 	
 	RaycastHit hit;
@@ -124,7 +124,8 @@ public class Game : MonoBehaviour {
 		{
 			OnPause();
 		}
-		AdmobManager.instance.Invoke("ShowRequetedInterstita", 2f);
+		if(AdmobManager.instance)
+			AdmobManager.instance.Invoke("ShowRequetedInterstita", 2f);
 		SoundsController.instance.mainBg.Stop();
 		SoundsController.instance.menuMusicBg.Play();
 		StartCoroutine(GameOver());
@@ -147,7 +148,7 @@ public class Game : MonoBehaviour {
 		{
 			b.color = Color.gray;
 		}
-		notifications.ShowLevel(curLevel);
+		notifications.ShowLevel(curLevel + 1);
 		StartGame();
 	}
 	
@@ -403,7 +404,8 @@ public class Game : MonoBehaviour {
 	void OnGameOverMenu()
 	{
 		guiMenusController.OpenGameOverMenu();
-		AdmobManager.instance.Show();
+		if(AdmobManager.instance)
+			AdmobManager.instance.Show();
 	}
 	
 	void OnPause()

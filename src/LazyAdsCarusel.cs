@@ -21,6 +21,7 @@ public class LazyAdsCarusel : MonoBehaviour
 	
 	private float prevAudioVol;
 	private string plPrefKey = "LazyAdsCounter";
+	private bool isRetried;
 	
 	void Awake()
 	{
@@ -109,10 +110,15 @@ public class LazyAdsCarusel : MonoBehaviour
 		WWW www = new WWW(imageurl);
 		yield return www;
 		
-		// Images under 30 pixels wide count as failed and restart the whole load.
+		// Images under 30 pixels wide count as failed and restart the whole load, once: every offer
+		// shows the same image.
 		if(www.texture.width < 30)
 		{
-			ShowAds();
+			if(!isRetried)
+			{
+				isRetried = true;
+				ShowAds();
+			}
 			yield break;	
 		}
 		

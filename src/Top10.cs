@@ -39,9 +39,9 @@ public class Top10 : MonoBehaviour
                 flagsNameArray[i] = flagSprites[i].name;
             }
         }
-        // Expects the server name to match a sprite asset name exactly; an unknown name gives an
-        // index of -1, which throws here.
-        return flagSprites[System.Array.IndexOf(flagsNameArray, flagName)];
+        // Expects the server name to match a sprite asset name exactly; an unknown name gets no flag.
+        int index = System.Array.IndexOf(flagsNameArray, flagName);
+        return index < 0 ? null : flagSprites[index];
     }
 
     void OnEnable()

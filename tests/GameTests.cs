@@ -89,6 +89,7 @@ public class GameTests : IDisposable {
 		string screen = Play("load Game", "swipe 16 200", "wait 4", "swipe 60 200", "wait 4", "swipe 60 200", "wait 4", "swipe 16 200");
 		Assert.Contains("NextLevelPopup (0.0, 0.0): next level", screen);
 		Assert.Contains("AdMob: banner smartBanner BottomCenter", screen);
+		Assert.Contains("Notifications (0.0, 1.0): level 2", screen);
 		Assert.Equal(3, screen.Split("sound kick").Length - 1);
 		screen = Play("send Game OnCloseNextLevelPopup", "wait 1.5");
 		Assert.Contains("AdMob: banner hidden", screen);
@@ -191,10 +192,11 @@ public class GameTests : IDisposable {
 	}
 
 	[Fact]
-	public void APromoImageUnder30PixelsIsRetriedWithTheNextOffer() {
+	public void APromoImageUnder30PixelsIsRetriedOnceWithTheNextOffer() {
 		File.WriteAllBytes(Path.Combine(dir, "www", "files.example", "temp", "ad-320x480.jpeg"), new byte[] { 1, 2, 3 });
-		string screen = Play("load MainMenu", "wait 0.2");
+		string screen = Play("load MainMenu", "wait 2");
 		Assert.Contains("http://shop.example/offer/2", screen);
+		Assert.Equal(2, screen.Split("Load: ").Length - 1);
 		Assert.DoesNotContain("LazyAdsPlane", screen);
 	}
 

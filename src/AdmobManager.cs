@@ -148,12 +148,10 @@ public class AdmobManager : MonoBehaviour {
 		
 		requestCount++;
 		
-		bool showScreenWithTime = false;
 		// Gate passes only when more than showNotOftenSec seconds of fixed time have passed since
 		// the last show.
-		showScreenWithTime = (Time.fixedTime - lastShowTime) > showNotOftenSec;
-		bool isInterstitialReady = false;
-		isInterstitialReady = AdMobAndroid.isInterstitialReady();
+		bool showScreenWithTime = (Time.fixedTime - lastShowTime) > showNotOftenSec;
+		bool isInterstitialReady = AdMobAndroid.isInterstitialReady();
 		
 		if(showScreenWithTime || showImmediately)
 		{

@@ -104,7 +104,7 @@ public class LazyAdsCarusel : MonoBehaviour
 		PlayerPrefs.SetInt(plPrefKey,PlayerPrefs.GetInt(plPrefKey)+1);
 		
 		transform.localPosition = Vector3.forward;
-		Background.transform.localScale = new Vector3(Background.transform.localScale.y*((float)Screen.width/(float)Screen.height),Background.transform.localScale.y,Background.transform.localScale.z);
+		Background.transform.localScale = new Vector3(Background.transform.localScale.y*((float)Screen.width/Screen.height),Background.transform.localScale.y,Background.transform.localScale.z);
 		
 		print("Load: " + imageurl);
 		WWW www = new WWW(imageurl);
@@ -127,7 +127,7 @@ public class LazyAdsCarusel : MonoBehaviour
 		AudioListener.volume = 0; 
 		
 		// Width follows the image's aspect: 320x480 at y scale 1 gives x 0.667.
-		conteiner.transform.localScale = new Vector3(conteiner.transform.localScale.y*((float)www.texture.width/(float)www.texture.height),conteiner.transform.localScale.y,conteiner.transform.localScale.z);
+		conteiner.transform.localScale = new Vector3(conteiner.transform.localScale.y*((float)www.texture.width/www.texture.height),conteiner.transform.localScale.y,conteiner.transform.localScale.z);
 		
 		closeBtn.transform.position = corner.position;
 		plane.quad.material.mainTexture = www.texture;
